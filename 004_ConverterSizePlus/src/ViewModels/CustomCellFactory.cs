@@ -1,5 +1,4 @@
 using C1.WPF.FlexGrid;
-using ConverterSizePlus.Models;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

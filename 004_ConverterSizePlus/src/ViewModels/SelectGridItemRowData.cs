@@ -2,7 +2,7 @@ namespace ConverterSizePlus.ViewModels
 {
     /// <summary>
     /// One row of the selection grid; every value is held as display text and fixed at
-    /// construction.
+    /// construction, except the offset, which an edit in the grid writes back.
     /// </summary>
     public class SelectGridItemRowData
     {
@@ -23,7 +23,7 @@ namespace ConverterSizePlus.ViewModels
         /// <summary>
         /// 選定オフセット：最大電流値（極性は、解析データ内で取得されるため）
         /// </summary>
-        public string SelOffset { get; private set; }
+        public string SelOffset { get; set; }
 
         /// <summary>
         /// Arguments map in order to axis number, motor type, mechanism and offset; none is
