@@ -45,6 +45,14 @@ namespace SigmaSizeTests
             return calc.GetGraphData(ref data, ref totals, valid, offset, energies);
         }
 
+        /// <summary>Offsets of the first axes as the grid gives them; the unused slots stay null.</summary>
+        private static string[] Offsets(params string[] offsets)
+        {
+            var all = new string[8];
+            offsets.CopyTo(all, 0);
+            return all;
+        }
+
         private static bool[] Valid(params int[] axes)
         {
             var valid = new bool[8];
@@ -63,7 +71,7 @@ namespace SigmaSizeTests
             var calc = Calc("C");
             Assert.True(ReadSsd(calc, 1, "sample.ssd"));
 
-            int n = Graph(calc, Valid(0), new[] { "0.000", null, null, null, null, null, null, null }, ConverterEnergies, out var data, out var totals);
+            int n = Graph(calc, Valid(0), Offsets("0.000"), ConverterEnergies, out var data, out var totals);
 
             Assert.Equal(400, n);
             Assert.Equal(0.4, data[0, n - 1], 9);
@@ -81,7 +89,7 @@ namespace SigmaSizeTests
             Assert.True(ReadSsd(inSeconds, 1, "sample.ssd"));
             Assert.True(ReadSsd(inMilliseconds, 1, "axis_ms.ssd"));
 
-            var offset = new[] { "0.000", null, null, null, null, null, null, null };
+            var offset = Offsets("0.000");
             int n = Graph(inSeconds, Valid(0), offset, ConverterEnergies, out var expected, out var expectedTotals);
             Assert.Equal(n, Graph(inMilliseconds, Valid(0), offset, ConverterEnergies, out var actual, out var actualTotals));
 
@@ -147,7 +155,7 @@ namespace SigmaSizeTests
         {
             var calc = Calc("C");
             Assert.True(ReadSsd(calc, 1, "sample.ssd"));
-            Graph(calc, Valid(0), new[] { "0.000", null, null, null, null, null, null, null }, ConverterEnergies, out _, out _);
+            Graph(calc, Valid(0), Offsets("0.000"), ConverterEnergies, out _, out _);
 
             double[] capacity = Models.Select(calc.Get_ResistanceCapacity).ToArray();
             double[] peak = Models.Select(calc.Get_ConverterPowerMax).ToArray();
@@ -171,17 +179,17 @@ namespace SigmaSizeTests
         {
             var single = Calc("C");
             Assert.True(ReadSsd(single, 1, "sample.ssd"));
-            int n = Graph(single, Valid(0), new[] { "0.000", null, null, null, null, null, null, null }, ConverterEnergies, out var alone, out var aloneTotals);
+            int n = Graph(single, Valid(0), Offsets("0.000"), ConverterEnergies, out var alone, out var aloneTotals);
 
             var pair = Calc("C");
             Assert.True(ReadSsd(pair, 1, "sample.ssd"));
             Assert.True(ReadSsd(pair, 2, "axis_ms.ssd"));
-            Assert.Equal(n, Graph(pair, Valid(0), new[] { "0.000", "0.000", null, null, null, null, null, null }, ConverterEnergies, out _, out var disabledTotals));
+            Assert.Equal(n, Graph(pair, Valid(0), Offsets("0.000", "0.000"), ConverterEnergies, out _, out var disabledTotals));
             Assert.Equal(aloneTotals, disabledTotals);
             Assert.Equal(single.Get_ResistanceCapacity("1.5"), pair.Get_ResistanceCapacity("1.5"));
 
             // 2軸目を 0.1 s 遅らせると、全体が 100 サンプル延び、2軸目の速度がそのままずれる
-            int shifted = Graph(pair, Valid(0, 1), new[] { "0.000", "0.100", null, null, null, null, null, null }, ConverterEnergies, out var data, out var totals);
+            int shifted = Graph(pair, Valid(0, 1), Offsets("0.000", "0.100"), ConverterEnergies, out var data, out var totals);
             Assert.Equal(n + 100, shifted);
             Assert.Equal(0.499, data[0, shifted - 1], 9);
             Assert.Equal(Row(alone, 1, n), Row(data, 4, shifted).Skip(100));
@@ -195,7 +203,7 @@ namespace SigmaSizeTests
             var calc = Calc("T");
             Assert.True(ReadSsd(calc, 1, "sample.ssd"));
             Assert.True(ReadSsd(calc, 2, "axis_ms.ssd"));
-            Graph(calc, Valid(0, 1), new[] { "0.000", "0.000", null, null, null, null, null, null }, new[] { "10", "20" }, out _, out _);
+            Graph(calc, Valid(0, 1), Offsets("0.000", "0.000"), new[] { "10", "20" }, out _, out _);
 
             double small = calc.Get_ResistanceCapacity("0");
             double peak = calc.Get_ConverterPowerMax("0");
