@@ -136,8 +136,8 @@ namespace SigmaSizeTests
             string path = Path.Combine(Path.GetTempPath(), "saved_two_axes.csd");
             File.Delete(path);
 
-            var on = new[] { true, true, false, false, false, false, false, false };
-            Assert.True(calc.SaveButton_Click(path, on, on, on, new[] { true, false, false, false, false, false, false, false },
+            var on = Valid(0, 1);
+            Assert.True(calc.SaveButton_Click(path, on, on, on, Valid(0),
                 new[] { "0.000", "0.250", "0", "0", "0", "0", "0", "0" }));
 
             Assert.True(ReadCsd(Calc("C"), path, out var names, out _, out var graph,
