@@ -82,7 +82,7 @@ namespace ConverterSizePlus
             catch
             {
                 System.Windows.MessageBox.Show(ConfigLang.AppSettings.Settings["IDS_ERR_DBACCESS"].Value);
-                this.Close();
+                System.Windows.Application.Current.Shutdown();
                 return;
             }
 

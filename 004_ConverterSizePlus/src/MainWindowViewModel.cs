@@ -124,10 +124,6 @@ namespace ConverterSizePlus
                     }
                 }
             }
-
-            // Runs after the document load, so the final dock arrangement is the snapshot taken at
-            // the start, not the saved one.
-            LoadDefaultLayout(dockManager);
         }
 
         private bool LoadLayout(DockingManager dockManager, byte[] bytes, EventHandler<LayoutSerializationCallbackEventArgs> callback = null)

@@ -40,7 +40,13 @@ namespace BlowserStartup.ConfigManage
 
             set
             {
-                ConfigurationManager.AppSettings["LogLevel"] = value;
+                // AppSettings is read-only, so the value is written to the exe's config file and
+                // the section is reloaded.
+                Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                config.AppSettings.Settings.Remove("LogLevel");
+                config.AppSettings.Settings.Add("LogLevel", value);
+                config.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection("appSettings");
             }
         }
     }

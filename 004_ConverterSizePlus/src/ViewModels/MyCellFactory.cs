@@ -136,10 +136,8 @@ namespace ConverterSizePlus.ViewModels
         {
             Border bdr = (Border)cell;
             int rw = (int)bdr.GetValue(Grid.RowProperty), cl = (int)bdr.GetValue(Grid.ColumnProperty);
-            // Column 4 keeps its child on release so the stored current control survives
-            // virtualization and is not torn out of its border.
-            if (cl == 4)
-                return;
+            // Column 4's stored control is detached too, so CreateCellContent can put it into the
+            // recreated border.
             bdr.Child = null;
         }
     }
