@@ -60,11 +60,11 @@ namespace BlowserStartup
 
                 oWriteLog?.Info($"end process Success.", 1);
             }
-            catch (Exception expression)
+            catch (Exception exception)
             {
                 // If the logger itself failed to be created, it is null here and the exception is
                 // dropped without any record.
-                oWriteLog?.Error(expression, $"end process result expression", 1);
+                oWriteLog?.Error(exception, $"end process result expression", 1);
             }
         }
 

@@ -59,11 +59,11 @@ namespace BlowserStartup.ConfigManage
                 Match match = Regex.Match( iniFile.ReadToEnd() , languageMatchPattern);
                 if(match.Success)
                 {
-                    string tragetstring = match.Value;
+                    string targetString = match.Value;
                     // 13 is the length of "Language_ini=", and 1 more drops the trailing "&". For
                     // example, "Language_ini=English&" has 21 characters, giving Substring(13, 7)
                     // = "English".
-                    language = tragetstring.Substring(13, tragetstring.Length - 13 - 1);
+                    language = targetString.Substring(13, targetString.Length - 13 - 1);
                     _language = language;
                     _result = ResultFunction.Success;
                 }
