@@ -997,13 +997,13 @@ namespace ClassLibCalcData
                 }
             }
             // 20150602 内部計算精度修正
-            Pi2_Sqrt = Math.Sqrt((Pi2_Sqrt * 0.001) / ((double)iMaxPlusOffset * 0.001));
+            Pi2_Sqrt = Math.Sqrt((Pi2_Sqrt * tdi) / (iMaxPlusOffset * tdi));
 
             for (int i = 0; i < Unit.Count; i++)
             {
                 // Converts the peak energy per 1 ms sample into power. For example, -0.5 J becomes
                 // 500 W.
-                Unit[i].eriMax = Math.Abs(Unit[i].eriMax) / 0.001;
+                Unit[i].eriMax = Math.Abs(Unit[i].eriMax) / tdi;
             }
 
             #region 各Combinedを初期化
@@ -1153,7 +1153,7 @@ namespace ClassLibCalcData
                         // Inserting shifts the later slots up by one, and the assignment below
                         // then overwrites the inserted entry.
                         ssdfileinfo.AxisInfo.Insert(jikuCnt - 1, new AxisInfo(
-                                           (short)1,
+                                           1,
                                            filepath,
                                            MotorForm,
                                            SvpackForm,
@@ -2509,7 +2509,7 @@ namespace ClassLibCalcData
                                 // full padded length.
                                 for (int i = 0; i < (lOffset + axis1_t.Length); i++)
                                 {
-                                    axis1_t_offset[i] = i * 0.001;
+                                    axis1_t_offset[i] = i * tdi;
                                 }
 
                                 // New arrays are zero-filled, so copying at the offset is enough.
@@ -2541,7 +2541,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis2_t.Length); i++)
                                 {
-                                    axis2_t_offset[i] = i * 0.001;
+                                    axis2_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis2_V_offset, 0);
                                 axis2_V.CopyTo(axis2_V_offset, dtblAdd.Length);
@@ -2572,7 +2572,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis3_t.Length); i++)
                                 {
-                                    axis3_t_offset[i] = i * 0.001;
+                                    axis3_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis3_V_offset, 0);
                                 axis3_V.CopyTo(axis3_V_offset, dtblAdd.Length);
@@ -2603,7 +2603,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis4_t.Length); i++)
                                 {
-                                    axis4_t_offset[i] = i * 0.001;
+                                    axis4_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis4_V_offset, 0);
                                 axis4_V.CopyTo(axis4_V_offset, dtblAdd.Length);
@@ -2634,7 +2634,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis5_t.Length); i++)
                                 {
-                                    axis5_t_offset[i] = i * 0.001;
+                                    axis5_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis5_V_offset, 0);
                                 axis5_V.CopyTo(axis5_V_offset, dtblAdd.Length);
@@ -2665,7 +2665,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis6_t.Length); i++)
                                 {
-                                    axis6_t_offset[i] = i * 0.001;
+                                    axis6_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis6_V_offset, 0);
                                 axis6_V.CopyTo(axis6_V_offset, dtblAdd.Length);
@@ -2696,7 +2696,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis7_t.Length); i++)
                                 {
-                                    axis7_t_offset[i] = i * 0.001;
+                                    axis7_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis7_V_offset, 0);
                                 axis7_V.CopyTo(axis7_V_offset, dtblAdd.Length);
@@ -2727,7 +2727,7 @@ namespace ClassLibCalcData
 
                                 for (int i = 0; i < (lOffset + axis8_t.Length); i++)
                                 {
-                                    axis8_t_offset[i] = i * 0.001;
+                                    axis8_t_offset[i] = i * tdi;
                                 }
                                 dtblAdd.CopyTo(axis8_V_offset, 0);
                                 axis8_V.CopyTo(axis8_V_offset, dtblAdd.Length);
@@ -3724,13 +3724,13 @@ namespace ClassLibCalcData
             switch (model)
             {
                 case "1.5":
-                    output = -Unit[0].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                    output = -Unit[0].eriSum / (0.2 * (iMaxPlusOffset * tdi));
                     break;
                 case "3":
-                    output = -Unit[1].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                    output = -Unit[1].eriSum / (0.2 * (iMaxPlusOffset * tdi));
                     break;
                 case "6":
-                    output = -Unit[2].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                    output = -Unit[2].eriSum / (0.2 * (iMaxPlusOffset * tdi));
                     break;
             }
 
@@ -3791,20 +3791,20 @@ namespace ClassLibCalcData
                 switch (model)
                 {
                     case "1.5":
-                        output = -Unit[0].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                        output = -Unit[0].eriSum / (0.2 * (iMaxPlusOffset * tdi));
                         break;
                     case "3":
-                        output = -Unit[1].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                        output = -Unit[1].eriSum / (0.2 * (iMaxPlusOffset * tdi));
                         break;
                     case "6":
-                        output = -Unit[2].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                        output = -Unit[2].eriSum / (0.2 * (iMaxPlusOffset * tdi));
                         break;
                 }
             }
             else
             {
                 // 20140701 ここでの要求は軸毎のものであって最大軸を見たものではない
-                output = -Unit[Convert.ToInt32(model)].eriSum / (0.2 * ((double)iMaxPlusOffset * 0.001));
+                output = -Unit[Convert.ToInt32(model)].eriSum / (0.2 * (iMaxPlusOffset * tdi));
             }
 
 
