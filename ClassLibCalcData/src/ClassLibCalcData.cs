@@ -1494,8 +1494,6 @@ namespace ClassLibCalcData
         /// </summary>
         public void InitializeTable()
         {
-            new System.Data.DataTable();
-
             // Clears the loaded-slot flags only. The sample arrays from earlier loads remain.
             flag = new int[8];
         }
@@ -2404,7 +2402,7 @@ namespace ClassLibCalcData
             int axisMaxCnt;
             int tmp_MaxCntNO = -1;
             int addFlg = 0;
-            int iThreePowerMaxCnt = 0;
+            int iPaddingCnt = 0;
             Double doffset = 0;
 
             iMaxPlusOffset = 0;
@@ -2910,10 +2908,6 @@ namespace ClassLibCalcData
 
             // データ数を埋めて他の軸にも適用
 
-            int tmpcntPOffset;
-
-            tmpcntPOffset = 0;
-
             //20140708取りあえず最大軸データをiMaxPlusOffset,iMaxPlusOffset_tで保持する仕組みにした		
             if (maxCnt > iMaxPlusOffset)
             {
@@ -3040,14 +3034,13 @@ namespace ClassLibCalcData
                         // length, so every axis has one value per shared sample.
                         if (valid[cntValue2] && axis1_t != null && axis1_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis1_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis1_t_Combined = new Double[axis1_t_offset.Length + iThreePowerMaxCnt];
-                            axis1_V_Combined = new Double[axis1_t_offset.Length + iThreePowerMaxCnt];
-                            axis1_Tei_Combined = new Double[axis1_t_offset.Length + iThreePowerMaxCnt];
-                            axis1_Pi1_Combined = new Double[axis1_t_offset.Length + iThreePowerMaxCnt];
-                            axis1_Pi2_Combined = new Double[axis1_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis1_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis1_t_Combined = new Double[axis1_t_offset.Length + iPaddingCnt];
+                            axis1_V_Combined = new Double[axis1_t_offset.Length + iPaddingCnt];
+                            axis1_Tei_Combined = new Double[axis1_t_offset.Length + iPaddingCnt];
+                            axis1_Pi1_Combined = new Double[axis1_t_offset.Length + iPaddingCnt];
+                            axis1_Pi2_Combined = new Double[axis1_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3079,14 +3072,13 @@ namespace ClassLibCalcData
                     case 1:
                         if (valid[cntValue2] && axis2_t != null && axis2_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis2_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis2_t_Combined = new Double[axis2_t_offset.Length + iThreePowerMaxCnt];
-                            axis2_V_Combined = new Double[axis2_t_offset.Length + iThreePowerMaxCnt];
-                            axis2_Tei_Combined = new Double[axis2_t_offset.Length + iThreePowerMaxCnt];
-                            axis2_Pi1_Combined = new Double[axis2_t_offset.Length + iThreePowerMaxCnt];
-                            axis2_Pi2_Combined = new Double[axis2_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis2_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis2_t_Combined = new Double[axis2_t_offset.Length + iPaddingCnt];
+                            axis2_V_Combined = new Double[axis2_t_offset.Length + iPaddingCnt];
+                            axis2_Tei_Combined = new Double[axis2_t_offset.Length + iPaddingCnt];
+                            axis2_Pi1_Combined = new Double[axis2_t_offset.Length + iPaddingCnt];
+                            axis2_Pi2_Combined = new Double[axis2_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3117,14 +3109,13 @@ namespace ClassLibCalcData
 
                         if (valid[cntValue2] && axis3_t != null && axis3_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis3_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis3_t_Combined = new Double[axis3_t_offset.Length + iThreePowerMaxCnt];
-                            axis3_V_Combined = new Double[axis3_t_offset.Length + iThreePowerMaxCnt];
-                            axis3_Tei_Combined = new Double[axis3_t_offset.Length + iThreePowerMaxCnt];
-                            axis3_Pi1_Combined = new Double[axis3_t_offset.Length + iThreePowerMaxCnt];
-                            axis3_Pi2_Combined = new Double[axis3_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis3_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis3_t_Combined = new Double[axis3_t_offset.Length + iPaddingCnt];
+                            axis3_V_Combined = new Double[axis3_t_offset.Length + iPaddingCnt];
+                            axis3_Tei_Combined = new Double[axis3_t_offset.Length + iPaddingCnt];
+                            axis3_Pi1_Combined = new Double[axis3_t_offset.Length + iPaddingCnt];
+                            axis3_Pi2_Combined = new Double[axis3_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3155,14 +3146,13 @@ namespace ClassLibCalcData
 
                         if (valid[cntValue2] && axis4_t != null && axis4_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis4_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis4_t_Combined = new Double[axis4_t_offset.Length + iThreePowerMaxCnt];
-                            axis4_V_Combined = new Double[axis4_t_offset.Length + iThreePowerMaxCnt];
-                            axis4_Tei_Combined = new Double[axis4_t_offset.Length + iThreePowerMaxCnt];
-                            axis4_Pi1_Combined = new Double[axis4_t_offset.Length + iThreePowerMaxCnt];
-                            axis4_Pi2_Combined = new Double[axis4_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis4_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis4_t_Combined = new Double[axis4_t_offset.Length + iPaddingCnt];
+                            axis4_V_Combined = new Double[axis4_t_offset.Length + iPaddingCnt];
+                            axis4_Tei_Combined = new Double[axis4_t_offset.Length + iPaddingCnt];
+                            axis4_Pi1_Combined = new Double[axis4_t_offset.Length + iPaddingCnt];
+                            axis4_Pi2_Combined = new Double[axis4_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3193,14 +3183,13 @@ namespace ClassLibCalcData
 
                         if (valid[cntValue2] && axis5_t != null && axis5_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis5_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis5_t_Combined = new Double[axis5_t_offset.Length + iThreePowerMaxCnt];
-                            axis5_V_Combined = new Double[axis5_t_offset.Length + iThreePowerMaxCnt];
-                            axis5_Tei_Combined = new Double[axis5_t_offset.Length + iThreePowerMaxCnt];
-                            axis5_Pi1_Combined = new Double[axis5_t_offset.Length + iThreePowerMaxCnt];
-                            axis5_Pi2_Combined = new Double[axis5_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis5_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis5_t_Combined = new Double[axis5_t_offset.Length + iPaddingCnt];
+                            axis5_V_Combined = new Double[axis5_t_offset.Length + iPaddingCnt];
+                            axis5_Tei_Combined = new Double[axis5_t_offset.Length + iPaddingCnt];
+                            axis5_Pi1_Combined = new Double[axis5_t_offset.Length + iPaddingCnt];
+                            axis5_Pi2_Combined = new Double[axis5_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3231,14 +3220,13 @@ namespace ClassLibCalcData
 
                         if (valid[cntValue2] && axis6_t != null && axis6_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis6_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis6_t_Combined = new Double[axis6_t_offset.Length + iThreePowerMaxCnt];
-                            axis6_V_Combined = new Double[axis6_t_offset.Length + iThreePowerMaxCnt];
-                            axis6_Tei_Combined = new Double[axis6_t_offset.Length + iThreePowerMaxCnt];
-                            axis6_Pi1_Combined = new Double[axis6_t_offset.Length + iThreePowerMaxCnt];
-                            axis6_Pi2_Combined = new Double[axis6_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis6_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis6_t_Combined = new Double[axis6_t_offset.Length + iPaddingCnt];
+                            axis6_V_Combined = new Double[axis6_t_offset.Length + iPaddingCnt];
+                            axis6_Tei_Combined = new Double[axis6_t_offset.Length + iPaddingCnt];
+                            axis6_Pi1_Combined = new Double[axis6_t_offset.Length + iPaddingCnt];
+                            axis6_Pi2_Combined = new Double[axis6_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3269,14 +3257,13 @@ namespace ClassLibCalcData
 
                         if (valid[cntValue2] && axis7_t != null && axis7_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis7_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis7_t_Combined = new Double[axis7_t_offset.Length + iThreePowerMaxCnt];
-                            axis7_V_Combined = new Double[axis7_t_offset.Length + iThreePowerMaxCnt];
-                            axis7_Tei_Combined = new Double[axis7_t_offset.Length + iThreePowerMaxCnt];
-                            axis7_Pi1_Combined = new Double[axis7_t_offset.Length + iThreePowerMaxCnt];
-                            axis7_Pi2_Combined = new Double[axis7_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis7_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis7_t_Combined = new Double[axis7_t_offset.Length + iPaddingCnt];
+                            axis7_V_Combined = new Double[axis7_t_offset.Length + iPaddingCnt];
+                            axis7_Tei_Combined = new Double[axis7_t_offset.Length + iPaddingCnt];
+                            axis7_Pi1_Combined = new Double[axis7_t_offset.Length + iPaddingCnt];
+                            axis7_Pi2_Combined = new Double[axis7_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
@@ -3307,14 +3294,13 @@ namespace ClassLibCalcData
 
                         if (valid[cntValue2] && axis8_t != null && axis8_t_offset.Length < iMaxPlusOffset)
                         {
-                            tmpcntPOffset = iMaxPlusOffset - axis8_t_offset.Length;
-                            iThreePowerMaxCnt = tmpcntPOffset;
-                            dcombineValue = new Double[iThreePowerMaxCnt];
-                            axis8_t_Combined = new Double[axis8_t_offset.Length + iThreePowerMaxCnt];
-                            axis8_V_Combined = new Double[axis8_t_offset.Length + iThreePowerMaxCnt];
-                            axis8_Tei_Combined = new Double[axis8_t_offset.Length + iThreePowerMaxCnt];
-                            axis8_Pi1_Combined = new Double[axis8_t_offset.Length + iThreePowerMaxCnt];
-                            axis8_Pi2_Combined = new Double[axis8_t_offset.Length + iThreePowerMaxCnt];
+                            iPaddingCnt = iMaxPlusOffset - axis8_t_offset.Length;
+                            dcombineValue = new Double[iPaddingCnt];
+                            axis8_t_Combined = new Double[axis8_t_offset.Length + iPaddingCnt];
+                            axis8_V_Combined = new Double[axis8_t_offset.Length + iPaddingCnt];
+                            axis8_Tei_Combined = new Double[axis8_t_offset.Length + iPaddingCnt];
+                            axis8_Pi1_Combined = new Double[axis8_t_offset.Length + iPaddingCnt];
+                            axis8_Pi2_Combined = new Double[axis8_t_offset.Length + iPaddingCnt];
 
                             for (int i = 0; i < iMaxPlusOffset; i++)
                             {
