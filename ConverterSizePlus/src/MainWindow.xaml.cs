@@ -19,10 +19,6 @@ using System.Reflection;
 using System.Threading;
 using System.Diagnostics;
 using ConverterSizePlus.ViewModels;
-using System.Windows;
-using System.Windows.Controls;
-using C1.WPF.FlexGrid;
-using System.Windows.Media;
 
 namespace ConverterSizePlus
 {

@@ -233,7 +233,7 @@ namespace ConverterSizePlus
         public int GetMotorData(long motorsp_id, ref double torque_constant, ref double coil_resistance, ref double coil_mass, ref double force_constant)
         {
             // When ids repeat, the first entry in list order wins.
-            var motors = from m in mListMotorInfo.Cast<SigmaSizeDA.MotorInfo>()
+            var motors = from m in mListMotorInfo
                          where m.id == motorsp_id
                          select m;
 

@@ -849,14 +849,14 @@ namespace ConverterSizePlus.ViewModels
             // Rows cycle through the three single-axis ratings by index modulo 3. Row 0 maps to
             // "1.5", row 1 to "3", row 2 to "6", and row 4 to "3" again.
             int nloop = pIndex % winName.Count();
-            pItem.dValue1 = Convert.ToDouble(objCalcData.Get_ConverterOutput(winName[nloop]));     // 回生出力 = 定格出力
-            pItem.dValue2 = Convert.ToDouble(objCalcData.Get_ConverterOutputMax());                // 最大電流
-            pItem.dValue3 = Convert.ToDouble(objCalcData.Get_ConverterPower(winName[nloop]));      // 領域係数，最大パワー[MAX kW]
-            pItem.dValue4 = Convert.ToDouble(objCalcData.Get_ConverterPowerMax(winName[nloop]));   // ｴﾈﾙｷﾞ [MAX J[kj]
-            pItem.dValue5 = Convert.ToDouble(objCalcData.Get_ResistanceCapacity(winName[nloop]));  // 容量
+            pItem.dValue1 = objCalcData.Get_ConverterOutput(winName[nloop]);     // 回生出力 = 定格出力
+            pItem.dValue2 = objCalcData.Get_ConverterOutputMax();                // 最大電流
+            pItem.dValue3 = objCalcData.Get_ConverterPower(winName[nloop]);      // 領域係数，最大パワー[MAX kW]
+            pItem.dValue4 = objCalcData.Get_ConverterPowerMax(winName[nloop]);   // ｴﾈﾙｷﾞ [MAX J[kj]
+            pItem.dValue5 = objCalcData.Get_ResistanceCapacity(winName[nloop]);  // 容量
 
-            pValue = Convert.ToDouble(objCalcData.Get_ResistanceValue(winName[nloop], 0));
-            pRegenerate = Convert.ToDouble(it.resistance);
+            pValue = objCalcData.Get_ResistanceValue(winName[nloop], 0);
+            pRegenerate = it.resistance;
             pResistance = pItem.dValue5;
         }
 
@@ -870,7 +870,7 @@ namespace ConverterSizePlus.ViewModels
             {
                 // The regenerate start voltage of the motor item for this row is passed to the
                 // resistance calculation.
-                dMinAllowance = Convert.ToDouble(Convert.ToDouble(MtInfList[pIndex].model_voltage_regenerate_start_voltage));
+                dMinAllowance = Convert.ToDouble(MtInfList[pIndex].model_voltage_regenerate_start_voltage);
             }
             else
             {
@@ -886,9 +886,9 @@ namespace ConverterSizePlus.ViewModels
 
             // The row index, as text, identifies the winding for the calculation library.
             string windingID = pIndex.ToString();
-            pItem.dValue1 = Convert.ToDouble(objCalcData.Get_ResistanceValue(windingID, dMinAllowance));        // 回生出力
-            pItem.dValue2 = Convert.ToDouble(objCalcData.Get_ResistanceCapacity(windingID));                    // リジェネ抵抗器標準容量
-            pItem.dValue3 = Convert.ToDouble(objCalcData.Get_ConverterPowerMax(windingID));                     // ｴﾈﾙｷﾞ [MAX J[kj]
+            pItem.dValue1 = objCalcData.Get_ResistanceValue(windingID, dMinAllowance);        // 回生出力
+            pItem.dValue2 = objCalcData.Get_ResistanceCapacity(windingID);                    // リジェネ抵抗器標準容量
+            pItem.dValue3 = objCalcData.Get_ConverterPowerMax(windingID);                     // ｴﾈﾙｷﾞ [MAX J[kj]
             pValue = pItem.dValue1;
 
             if (MtInfList.Count > pIndex)
@@ -1290,7 +1290,7 @@ namespace ConverterSizePlus.ViewModels
                             ScatterData.ValuesSource = XYSpeed;
 
                             chartAxis.Data.Children.Add(ScatterData);
-                            chartAxis.Data.Children[cnt].ConnectionStroke = new SolidColorBrush(Color.FromArgb((byte)255, (byte)0, (byte)109, (byte)187));
+                            chartAxis.Data.Children[cnt].ConnectionStroke = new SolidColorBrush(Color.FromArgb(255, 0, 109, 187));
 
                             cnt++;
                         }
@@ -1300,7 +1300,7 @@ namespace ConverterSizePlus.ViewModels
                             ScatterData2.ValuesSource = XYTorque;
 
                             chartAxis.Data.Children.Add(ScatterData2);
-                            chartAxis.Data.Children[cnt].ConnectionStroke = new SolidColorBrush(Color.FromArgb((byte)255, (byte)219, (byte)129, (byte)0));
+                            chartAxis.Data.Children[cnt].ConnectionStroke = new SolidColorBrush(Color.FromArgb(255, 219, 129, 0));
 
                             // A second or third curve gets its own hidden Y axis so each quantity
                             // keeps its own scale. The first drawn curve uses the main (also
@@ -1331,7 +1331,7 @@ namespace ConverterSizePlus.ViewModels
                             ScatterData3.ValuesSource = XYPower;
 
                             chartAxis.Data.Children.Add(ScatterData3);
-                            chartAxis.Data.Children[cnt].ConnectionStroke = new SolidColorBrush(Color.FromArgb((byte)255, (byte)146, (byte)188, (byte)0));
+                            chartAxis.Data.Children[cnt].ConnectionStroke = new SolidColorBrush(Color.FromArgb(255, 146, 188, 0));
 
                             if (cnt > 0)
                             {
@@ -1400,7 +1400,7 @@ namespace ConverterSizePlus.ViewModels
                                 lblData.SetValue(Grid.VerticalAlignmentProperty, VerticalAlignment.Top);
                                 lblData.SetValue(Grid.HorizontalAlignmentProperty, HorizontalAlignment.Right);
                                 lblData.Content = ConfigLang.AppSettings.Settings["toolbarGraphS"].Value + "[" + v_Map_v_Unit[i] + "]";
-                                lblData.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)0, (byte)109, (byte)187));
+                                lblData.Foreground = new SolidColorBrush(Color.FromArgb(255, 0, 109, 187));
                                 MainView.gridGrapfAxis.Children.Add(lblData);
 
                                 marginPos += 15;
@@ -1415,7 +1415,7 @@ namespace ConverterSizePlus.ViewModels
                                 lblData1.SetValue(Grid.VerticalAlignmentProperty, VerticalAlignment.Top);
                                 lblData1.SetValue(Grid.HorizontalAlignmentProperty, HorizontalAlignment.Right);
                                 lblData1.Content = ConfigLang.AppSettings.Settings["toolbarGraphT"].Value + "[N.m]";
-                                lblData1.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)219, (byte)129, (byte)0));
+                                lblData1.Foreground = new SolidColorBrush(Color.FromArgb(255, 219, 129, 0));
                                 MainView.gridGrapfAxis.Children.Add(lblData1);
 
                                 marginPos += 15;
@@ -1430,7 +1430,7 @@ namespace ConverterSizePlus.ViewModels
                                 lblData2.SetValue(Grid.VerticalAlignmentProperty, VerticalAlignment.Top);
                                 lblData2.SetValue(Grid.HorizontalAlignmentProperty, HorizontalAlignment.Right);
                                 lblData2.Content = ConfigLang.AppSettings.Settings["toolbarGraphE"].Value + "[W]";
-                                lblData2.Foreground = new SolidColorBrush(Color.FromArgb((byte)255, (byte)146, (byte)188, (byte)0));
+                                lblData2.Foreground = new SolidColorBrush(Color.FromArgb(255, 146, 188, 0));
                                 MainView.gridGrapfAxis.Children.Add(lblData2);
                             }
                             Label Lbl2 = new Label();
@@ -1544,8 +1544,8 @@ namespace ConverterSizePlus.ViewModels
             ScatterData.ValuesSource = axis_Pi1_Total_List;
             ScatterData.ConnectionStrokeThickness = 1;
             ChartCalc.Data.Children.Add(ScatterData);
-            ChartCalc.Data.Children[0].ConnectionStroke = new SolidColorBrush(Color.FromArgb((byte)128, (byte)146, (byte)188, (byte)0));
-            ChartCalc.Data.Children[0].ConnectionFill = new SolidColorBrush(Color.FromArgb((byte)128, (byte)146, (byte)188, (byte)0));
+            ChartCalc.Data.Children[0].ConnectionStroke = new SolidColorBrush(Color.FromArgb(128, 146, 188, 0));
+            ChartCalc.Data.Children[0].ConnectionFill = new SolidColorBrush(Color.FromArgb(128, 146, 188, 0));
 
             ChartCalc.View.AxisY.Visible = false;
             ChartCalc.SetValue(Grid.RowProperty, 0);
@@ -1648,8 +1648,8 @@ namespace ConverterSizePlus.ViewModels
             };
             Border brr = new Border()
             {
-                Background = new SolidColorBrush(Color.FromArgb((byte)100, (byte)000, (byte)000, (byte)000)),
-                BorderBrush = new SolidColorBrush(Color.FromArgb((byte)100, (byte)000, (byte)000, (byte)000)),
+                Background = new SolidColorBrush(Color.FromArgb(100, 000, 000, 000)),
+                BorderBrush = new SolidColorBrush(Color.FromArgb(100, 000, 000, 000)),
                 BorderThickness = new Thickness(1, 0, 0, 0),
                 Padding = new Thickness(1),
             };
@@ -1668,8 +1668,8 @@ namespace ConverterSizePlus.ViewModels
             };
             Border brr2 = new Border()
             {
-                Background = new SolidColorBrush(Color.FromArgb((byte)100, (byte)255, (byte)000, (byte)000)),
-                BorderBrush = new SolidColorBrush(Color.FromArgb((byte)100, (byte)255, (byte)000, (byte)000)),
+                Background = new SolidColorBrush(Color.FromArgb(100, 255, 000, 000)),
+                BorderBrush = new SolidColorBrush(Color.FromArgb(100, 255, 000, 000)),
                 BorderThickness = new Thickness(1, 0, 0, 0),
                 Padding = new Thickness(1),
             };
@@ -1698,8 +1698,8 @@ namespace ConverterSizePlus.ViewModels
             };
             Border brr = new Border()
             {
-                Background = new SolidColorBrush(Color.FromArgb((byte)100, (byte)000, (byte)000, (byte)000)),
-                BorderBrush = new SolidColorBrush(Color.FromArgb((byte)100, (byte)000, (byte)000, (byte)000)),
+                Background = new SolidColorBrush(Color.FromArgb(100, 000, 000, 000)),
+                BorderBrush = new SolidColorBrush(Color.FromArgb(100, 000, 000, 000)),
                 BorderThickness = new Thickness(1, 0, 0, 0),
                 Padding = new Thickness(1),
             };
@@ -1718,8 +1718,8 @@ namespace ConverterSizePlus.ViewModels
             };
             Border brr2 = new Border()
             {
-                Background = new SolidColorBrush(Color.FromArgb((byte)100, (byte)255, (byte)000, (byte)000)),
-                BorderBrush = new SolidColorBrush(Color.FromArgb((byte)100, (byte)255, (byte)000, (byte)000)),
+                Background = new SolidColorBrush(Color.FromArgb(100, 255, 000, 000)),
+                BorderBrush = new SolidColorBrush(Color.FromArgb(100, 255, 000, 000)),
                 BorderThickness = new Thickness(1, 0, 0, 0),
                 Padding = new Thickness(1),
             };
@@ -2147,12 +2147,10 @@ namespace ConverterSizePlus.ViewModels
             if (strExt == "csd")
             {
 
-                strCheckInput = new string[strCheck.Length];
                 strCheckInput = strCheck;
             }
             else
             {
-                strCheckInput = new string[strCheckSSD.Length];
                 strCheckInput = strCheckSSD;
 
                 // ssdバージョンチェック
@@ -2213,7 +2211,6 @@ namespace ConverterSizePlus.ViewModels
                 // A blanked entry is skipped. Every other key must appear somewhere in the text.
                 if (strCheckInput[i] != "")
                 {
-                    int result = strAxis.IndexOf(strCheckInput[i]);
                     if (strAxis.IndexOf(strCheckInput[i]) < 0)
                     {
                         strMsg = ConfigLang.AppSettings.Settings["IDS_WARN_INVALIDFILENAM"].Value;

@@ -135,7 +135,6 @@ namespace ConverterSizePlus.ViewModels
         public override void DisposeCell(C1FlexGrid grid, CellType cellType, FrameworkElement cell)
         {
             Border bdr = (Border)cell;
-            int rw = (int)bdr.GetValue(Grid.RowProperty), cl = (int)bdr.GetValue(Grid.ColumnProperty);
             // Column 4's stored control is detached too, so CreateCellContent can put it into the
             // recreated border.
             bdr.Child = null;
