@@ -2276,9 +2276,6 @@ namespace ConverterSizePlus.ViewModels
                     posi = aLine[loop1].IndexOf(',');
                     posi++;
                     String ver = aLine[loop1].Substring(posi, aLine[loop1].Length - posi);
-                    // Converter mode rejects files with MultiAxisSizeFlag "True" and requires
-                    // ConverterSizeFlag "True"; two-axis mode requires the reverse. The comparison
-                    // is case-sensitive against "True".
                     if (Convert.ToDouble(ver) < SUPPORT_SSDVERSION)
                     {
                         MainView.lblStatus.Content = ConfigLang.AppSettings.Settings["IDS_ERR_INVALID_SSD_VERSION"].Value;
@@ -2302,6 +2299,9 @@ namespace ConverterSizePlus.ViewModels
                 }
                 else if (aLine[loop1].IndexOf("MultiAxisSizeFlag,") == 0)
                 {
+                    // Converter mode rejects files with MultiAxisSizeFlag "True" and requires
+                    // ConverterSizeFlag "True"; two-axis mode requires the reverse. The comparison
+                    // is case-sensitive against "True".
                     posi = aLine[loop1].IndexOf(',');
                     posi++;
                     String flg = aLine[loop1].Substring(posi, aLine[loop1].Length - posi);
